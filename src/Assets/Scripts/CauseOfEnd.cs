@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CauseOfEnd : MonoBehaviour
+{
+    public static string cause;
+    void Start()
+    {
+        GetComponent<Text>().text = cause;
+    }
+}

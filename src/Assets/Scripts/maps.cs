@@ -14,6 +14,7 @@ public class maps : MonoBehaviour
     public static void GenerateEnemies(int maxEnemiesCount)
     {
         enemies = 0;
+        map0001 = new int[5, 5];
         System.Random random = new System.Random();
         x = 0;
         y = 0;

@@ -107,7 +107,7 @@ public static class Program
         return hud;
     }
 
-    public static PlayerMove Level()
+    public static DungeonGenerator Level()
     {
         var rooms = Enumerable.Range(0, 7).Select(i => i >= 5 ? Turret() : Prefab("Room" + i, i == 4 ? "Finish" : "Untagged")).ToArray();
         rooms[4].AddComponent<Collider>();
@@ -117,7 +117,7 @@ public static class Program
         var generator = Add<DungeonGenerator>("DungeonGenerator");
         generator.roomPrefabs = rooms;
         generator.player = player.gameObject;
-        return player;
+        return generator;
     }
 
     public static Text[] End()
@@ -191,7 +191,7 @@ public static class Program
         Console.WriteLine("Chose the " + ChooseWeapon.weaponName);
         for (int level = 0; level < 50 && SceneManager.GetActiveScene().buildIndex == 1; level++)
         {
-            Play(Level());
+            Play(Level().player.GetComponent<PlayerMove>());
         }
         if (SceneManager.GetActiveScene().buildIndex != 4)
         {

@@ -9,14 +9,14 @@ public class MainMenu : MonoBehaviour
 
     public static byte[] GenerateArray(int count)
     {
-        int temp = 1, count2 = count;
-        while (count2 > 255)
+        int length = 1, rest = count;
+        while (rest > 255)
         {
-            count2 -= 255;
-            temp++;
+            rest -= 255;
+            length++;
         }
-        byte[] result = new byte[temp];
-        for (int i=0;i<temp;i++)
+        byte[] result = new byte[length];
+        for (int i=0;i<length;i++)
         {
             if (count > 255)
             {
@@ -89,17 +89,17 @@ public class MainMenu : MonoBehaviour
     {
         Money.currency = 0;
         string path = "C:/money/money";
-        byte[] temp;
+        byte[] bytes;
         if (File.Exists(path))
         {
-            temp = File.ReadAllBytes(path);
+            bytes = File.ReadAllBytes(path);
         }
         else
         {
-            temp = new byte[1];
+            bytes = new byte[1];
         }
 
-        foreach(var a in temp)
+        foreach(var a in bytes)
         {
             Money.currency += a;
         }
@@ -107,20 +107,20 @@ public class MainMenu : MonoBehaviour
         path = "C:/money/weapons";
         if (File.Exists(path))
         {
-            temp = File.ReadAllBytes(path);
-            if (temp.Length != 4)
+            bytes = File.ReadAllBytes(path);
+            if (bytes.Length != 4)
             {
-                temp = new byte[4] { 1, 2, 2, 2 };
+                bytes = new byte[4] { 1, 2, 2, 2 };
             }
         }
         else
         {
-            temp = new byte[4] { 1, 2, 2, 2 };
+            bytes = new byte[4] { 1, 2, 2, 2 };
         }
 
-        for(int i =0;i<temp.Length;i++)
+        for(int i =0;i<bytes.Length;i++)
         {
-            if (temp[i] == 1)
+            if (bytes[i] == 1)
             {
                 ChooseWeapon.bougth[i] = true;
             }

@@ -61,9 +61,9 @@ public class PlayerMove : MonoBehaviour
     void Fire1()
     {
         Destroy(Instantiate(fireSound, transform), 2f);
-        Vector3 temp = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        Vector3 screenCentre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         RaycastHit hit;
-        if (Physics.Raycast(camera_.GetComponent<Camera>().ScreenPointToRay(temp), out hit))
+        if (Physics.Raycast(camera_.GetComponent<Camera>().ScreenPointToRay(screenCentre), out hit))
         {
             if (hit.collider.tag == "Enemy")
             {

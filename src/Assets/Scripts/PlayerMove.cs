@@ -32,7 +32,7 @@ public class PlayerMove : MonoBehaviour
         enemies = GameObject.FindGameObjectsWithTag("Enemy");
         foreach (var enemy in enemies)
         {
-            if ((enemy.GetComponent<enemyStats>().healthBar.value > 0 && enemy.GetComponent<enemyStats>().healthBar.value < 100000f))
+            if (enemy.GetComponent<enemyStats>().healthBar.value > 0 && enemy.GetComponent<enemyStats>().healthBar.value < 100000f)
             {
                 return false;
             }
@@ -132,7 +132,7 @@ public class PlayerMove : MonoBehaviour
             {
                 Fire1();
             }
-            (GetComponent<PlayerStats>().manaBar.value) -= ChooseWeapon.manaUsed;
+            GetComponent<PlayerStats>().manaBar.value -= ChooseWeapon.manaUsed;
             lastShotTime = Time.time;
         }
         else if (GetComponent<PlayerStats>().healthBar.value == 0)
